@@ -16,10 +16,21 @@ public static class Game
 
   public static void Play(params string[] lines)
   {
+    Start();
+    Run(lines);
+  }
+
+  /// <summary>A new run: the scenes registered, scene 0 loaded, the random numbers seeded so runs repeat.</summary>
+  public static void Start()
+  {
     Engine.Reset();
     Random.InitState(1);
     Scenes.Register();
     Engine.scenes[0]();
+  }
+
+  public static void Run(params string[] lines)
+  {
     foreach (var line in lines)
     {
       var words = line.Split('#')[0].Split(' ', StringSplitOptions.RemoveEmptyEntries);

@@ -74,7 +74,7 @@ public static class Scenes
     Add<MeshRenderer>(body);
     Add<NextGenMechControl>(body, "pickupObjet", pickup, "selfDetonationEffect", blast, "shotSound", Add<AudioSource>(body),
       "layzors", lasers.Select(l => { Add<LineRenderer>(l); return Add<Layzor>(l); }).ToArray());
-    Add<SpheroidSpawner>(Make("Spawner", new Vector3(200, 0, 40)), "enemiesPerSpawn", 3, "spawnInterval", 5f, "numberOfWaves", 3f,
+    Add<SpheroidSpawner>(Make("Spawner", new Vector3(200, 0, 40)), "enemiesPerSpawn", 3, "spawnInterval", 10f, "numberOfWaves", 3f,
       "spawnImmediately", true, "spawnRadius", 5f, "enemy", drone);
 
     var effect = Make("Tower Explosion", Vector3.zero, prefabs);
