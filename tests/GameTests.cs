@@ -15,18 +15,17 @@ public class GameTests
 {
   static readonly string[] ColorNames = { "Red", "Yellow", "Blue" };
 
-  /// <summary>Runs the lines in the current run and returns what they printed.</summary>
+  /// <summary>Runs the lines in the current run; returns what they printed.</summary>
   static string Run(params string[] lines)
   {
-    var output = new StringWriter();
-    var console = Console.Out;
+    var (output, console) = (new StringWriter(), Console.Out);
     Console.SetOut(output);
-    try { Game.Run(lines); }
-    finally { Console.SetOut(console); }
+    Game.Run(lines);
+    Console.SetOut(console);
     return output.ToString();
   }
 
-  /// <summary>A new run, started from the main menu into level 1, with the first wave spawned.</summary>
+  /// <summary>A new run into level 1, with the first wave spawned.</summary>
   static void StartLevel()
   {
     (Inventory.redInsertCount, Inventory.yellowInsertCount, Inventory.blueInsertCount, Inventory.enemyCount, Inventory.paused) = (0, 0, 0, 0, false);
@@ -46,21 +45,19 @@ public class GameTests
   static object Field(object o, string name) => o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
   static string At(Vector3 p) => Invariant($"{p.x} {p.y} {p.z}");
   static MechData Mech => Find<MechData>("Mech");
-  static int Count(string color) => color == "Red" ? Inventory.redInsertCount : color == "Yellow" ? Inventory.yellowInsertCount : Inventory.blueInsertCount;
+  static int Count(string color) => new[] { Inventory.redInsertCount, Inventory.yellowInsertCount, Inventory.blueInsertCount }[Array.IndexOf(ColorNames, color)];
+  static int Counts => Inventory.redInsertCount + Inventory.yellowInsertCount + Inventory.blueInsertCount;
 
-  static Socket[] Sockets => Engine.objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Socket>()).Where(s => s != null)
-    .OrderBy(s => s.socketNumber).ToArray();
+  static Socket[] Sockets => All("Socket(Clone)").Select(g => g.GetComponent<Socket>()).OrderBy(s => s.socketNumber).ToArray();
 
-  static string ColorOf(Socket s) =>
-    ColorNames[Array.IndexOf(new[] { Color.red, Color.yellow, Color.blue }, s.GetComponent<MeshRenderer>().material.color)];
+  static string ColorOf(Socket s) => ColorNames[Array.IndexOf(new[] { Color.red, Color.yellow, Color.blue }, s.GetComponent<MeshRenderer>().material.color)];
 
   /// <summary>Drags with Fire2 held until the socket sits at the cube's back, facing the repair camera.</summary>
   static void TurnToCamera(Socket socket)
   {
     var p = socket.transform.position;
-    (float dx, float dy, int frames) = p.z > 0.5f ? (0f, 4.5f, 200) : p.y < -0.5f ? (0f, 4.5f, 100) : p.y > 0.5f ? (0f, -4.5f, 100)
-      : p.x < -0.5f ? (4.5f, 0f, 100) : p.x > 0.5f ? (-4.5f, 0f, 100) : (0f, 0f, 0);
-    Run("mouse 400 300", "down Fire2", "wait 0.02", Invariant($"mouse {400 + dx} {300 + dy}"), Invariant($"wait {frames * 0.02f}"), "up Fire2");
+    var behind = p.z > 0.5f;
+    Run("mouse 400 300", "down Fire2", "wait 0.02", Invariant($"mouse {400 - 4.5f * p.x} {300 + (behind ? 4.5f : -4.5f * p.y)}"), behind ? "wait 4" : "wait 2", "up Fire2");
   }
 
   /// <summary>Grabs an insert of the colour and holds Fire1 with it at the screen's centre.</summary>
@@ -97,8 +94,7 @@ public class GameTests
   {
     StartLevel();
     Assert.Contains("Image: FillAmount 0.8", Run("show Health Bar"));
-    Assert.Equal(0.4f, Find<Image>("Weapons Bar").fillAmount);
-    Assert.Equal(0.75f, Find<Image>("Mobility Bar").fillAmount);
+    Assert.Equal((0.4f, 0.75f), (Find<Image>("Weapons Bar").fillAmount, Find<Image>("Mobility Bar").fillAmount));
   }
 
   [Fact]
@@ -136,7 +132,7 @@ public class GameTests
   {
     StartLevel();
     Run("wait 9");
-    var drone = All("Drone(Clone)")[0].GetComponent<NextGenMechData>();
+    var drone = Find<NextGenMechData>("Drone(Clone)");
     var body = drone.transform.GetChild(0);
     Assert.InRange(Vector3.Distance(body.position, GameObject.Find("Mech").transform.position), 9.5f, 10);
     var (health, ammo) = (Mech.currentHealth, drone.ammo);
@@ -173,7 +169,7 @@ public class GameTests
     while (rammer != null && Time.time < 20) Run("wait 0.02");
     Assert.Equal(80 - rammer.suicideDamage, Mech.currentHealth);
     Assert.False(Assert.Single(All("Blast(Clone)")).GetComponent<SphereCollider>().enabled);
-    Assert.InRange(All("Pickup(Clone)").Length + Inventory.redInsertCount + Inventory.yellowInsertCount + Inventory.blueInsertCount, 2, 3);
+    Assert.InRange(All("Pickup(Clone)").Length + Counts, 2, 3);
   }
 
   [Fact]
@@ -192,7 +188,7 @@ public class GameTests
     StartLevel();
     var tower = All("Tower(Clone)")[0].transform.position;
     Run($"spawn Pickup {At(GameObject.Find("Mech").transform.position)}", $"spawn Pickup {At(tower)}", "wait 0.06");
-    Assert.Equal(1, Inventory.redInsertCount + Inventory.yellowInsertCount + Inventory.blueInsertCount);
+    Assert.Equal(1, Counts);
     var pickup = Find<Pickup>("Pickup");
     Assert.Equal(new[] { Color.red, Color.yellow, Color.blue }[pickup.resourceType], pickup.GetComponent<Renderer>().material.color);
     var away = (pickup.transform.position - GameObject.Find("Main Camera").transform.position).normalized;
@@ -224,8 +220,7 @@ public class GameTests
   public void ABlastGrowsShrinksHidesAndGoesWhenItsSoundEnds()
   {
     StartLevel();
-    var output = Run("spawn Blast 150 0 0", "wait 0.02", "show Particles");
-    Assert.Contains("ParticleSystem: IsPlaying True, Duration 1", output);
+    Assert.Contains("ParticleSystem: IsPlaying True, Duration 1", Run("spawn Blast 150 0 0", "wait 0.02", "show Particles"));
     var blast = GameObject.Find("Blast").transform;
     Assert.Equal(1, blast.localScale.x, 2);
     Run("wait 0.5");
@@ -237,20 +232,16 @@ public class GameTests
     Run("wait 1.9");
     Assert.NotNull(GameObject.Find("Blast"));
     Run("wait 0.2");
-    Assert.Null(GameObject.Find("Blast"));
+    Assert.True(blast == null);
   }
 
   [Fact]
   public void JumpOpensTheRepairMenuPausingAndAgainClosesIt()
   {
     OpenRepair(0);
-    Assert.NotNull(GameObject.Find("Repair Menu"));
-    Assert.Null(GameObject.Find("HUD"));
-    Assert.True(Inventory.paused);
+    Assert.Equal((true, false, true), (GameObject.Find("Repair Menu") != null, GameObject.Find("HUD") != null, Inventory.paused));
     Run("down Jump", "wait 0.02", "up Jump");
-    Assert.Null(GameObject.Find("Repair Menu"));
-    Assert.NotNull(GameObject.Find("HUD"));
-    Assert.False(Inventory.paused);
+    Assert.Equal((false, true, false), (GameObject.Find("Repair Menu") != null, GameObject.Find("HUD") != null, Inventory.paused));
   }
 
   [Fact]
@@ -258,8 +249,7 @@ public class GameTests
   {
     OpenRepair(0);
     Run("click Repair Menu SetRepairMode 1");
-    Assert.Null(GameObject.Find("Health Cube"));
-    Assert.Null(GameObject.Find("Ammo Cube"));
+    Assert.Equal((null, null), (GameObject.Find("Health Cube"), GameObject.Find("Ammo Cube")));
     var cube = GameObject.Find("Stamina Cube").transform;
     Run("mouse 400 300", "down Fire2", "wait 0.02", "mouse 400 345", "wait 0.2", "up Fire2");
     Assert.Equal(90, cube.rotation.eulerAngles.x, 0);
@@ -279,7 +269,7 @@ public class GameTests
   }
 
   [Fact]
-  public void AHeldInsertGoesIntoASocketOfItsColourOnly()
+  public void AHeldInsertGoesIntoASocketOfItsColourOnlyAndALeftClickTakesItOut()
   {
     OpenRepair(1);
     var socket = Sockets[0];
@@ -292,6 +282,9 @@ public class GameTests
     Assert.Equal(color + "Insert(Clone)", socket.insert.name);
     Assert.Equal(0, Count(color));
     Assert.All(new[] { 0, 1 }, i => Assert.Equal(Color.green, socket.transform.GetChild(i).GetComponent<Renderer>().material.color));
+    Run("down Fire1", "wait 0.02", "up Fire1", "wait 0.02");
+    Assert.True(socket.insert == null);
+    Assert.Equal(Color.red, socket.transform.GetChild(0).GetComponent<Renderer>().material.color);
   }
 
   [Fact]
@@ -315,18 +308,6 @@ public class GameTests
     Assert.Contains("Victory!", output);
     Assert.Equal(100, Mech.currentHealth);
     Assert.Equal("Repaired", Field(Find<Animator>("Health Model"), "m_Trigger"));
-  }
-
-  [Fact]
-  public void ALeftClickOnAFilledSocketTakesItsInsertOut()
-  {
-    OpenRepair(1);
-    var socket = Sockets[0];
-    TurnToCamera(socket);
-    Insert(ColorOf(socket));
-    Run("down Fire1", "wait 0.02", "up Fire1", "wait 0.02");
-    Assert.True(socket.insert == null);
-    Assert.Equal(Color.red, socket.transform.GetChild(0).GetComponent<Renderer>().material.color);
   }
 
   [Fact]

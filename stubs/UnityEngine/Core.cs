@@ -28,7 +28,7 @@ namespace UnityEngine
       if (Alive(obj)) Engine.destroys.Add((obj, Time.time + t));
     }
 
-    /// <summary>Copies the whole hierarchy with its components' fields; references into it lead to the copies.</summary>
+    /// <summary>Copies the hierarchy and its fields; references inside it lead to the copies.</summary>
     public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation, Transform parent = null)
     {
       var map = new Dictionary<Object, Object>();

@@ -19,9 +19,8 @@ namespace UnityEngine
     public static IEnumerable<GameObject> objects => GameObject.all.ToList();
 
     /// <summary>
-    /// The fields Unity serializes, from the type up to Component: a script's public and
-    /// [SerializeField] ones, and all of an engine component's; with statics, the ones the
-    /// Inspector shows.
+    /// From the type up to Component, the fields Unity serializes (a script's public and
+    /// [SerializeField] ones, all of an engine component's), or with statics the Inspector's.
     /// </summary>
     public static IEnumerable<FieldInfo> Fields(Type type, bool statics)
     {
@@ -36,7 +35,7 @@ namespace UnityEngine
       }
     }
 
-    /// <summary>Forgets every object, time and input, as a new run of the program starts.</summary>
+    /// <summary>Forgets all objects, time and input, as a new run does.</summary>
     public static void Reset()
     {
       GameObject.all.ForEach(g => g.destroyed = true);
@@ -60,15 +59,15 @@ namespace UnityEngine
 
     public static void Release(string button) => Input.held.Remove(button);
 
-    static IEnumerable<MonoBehaviour> Scripts() =>
-      GameObject.all.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+    /// <summary>The components of that type on active objects, as they are now.</summary>
+    internal static List<T> Active<T>() => GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToList();
 
     /// <summary>One frame, in Unity's order, with one physics step.</summary>
     public static void Frame()
     {
       Input.down = new HashSet<string>(Input.pressed);
       Input.pressed.Clear();
-      foreach (var s in Scripts().Where(s => !s.started))
+      foreach (var s in Active<MonoBehaviour>().Where(s => !s.started))
       {
         if (!Object.Alive(s) || !s.gameObject.activeInHierarchy) continue;
         s.awoken = true;
@@ -80,14 +79,11 @@ namespace UnityEngine
       }
       Physics.Step();
       if (Input.GetButtonDown("Fire1")) MouseDown();
-      foreach (var s in Scripts())
+      foreach (var s in Active<MonoBehaviour>())
       {
         if (s.started && s.enabled && Object.Alive(s) && s.gameObject.activeInHierarchy) s.Call("Update");
       }
-      foreach (var agent in GameObject.all.SelectMany(g => g.components.OfType<AI.NavMeshAgent>()).ToList())
-      {
-        if (agent.enabled && agent.gameObject.activeInHierarchy) agent.Step();
-      }
+      Active<AI.NavMeshAgent>().Where(a => a.enabled).ToList().ForEach(a => a.Step());
       foreach (var invoke in invokes.Where(i => i.due <= Time.time).ToList())
       {
         invokes.Remove(invoke);
@@ -109,7 +105,7 @@ namespace UnityEngine
       Time.time = Time.frameCount * Time.deltaTime;
     }
 
-    /// <summary>The first object that a ray through the cursor meets, from the highest camera depth down, gets OnMouseDown.</summary>
+    /// <summary>OnMouseDown to what the cursor's ray meets first, highest camera depth first.</summary>
     static void MouseDown()
     {
       foreach (var camera in Camera.all.OrderByDescending(c => c.depth))
@@ -195,8 +191,7 @@ namespace UnityEngine
 
   public static class Physics
   {
-    static IEnumerable<SphereCollider> Colliders() =>
-      GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<SphereCollider>()).Where(c => c.enabled).ToList();
+    static List<SphereCollider> Colliders() => Engine.Active<SphereCollider>().Where(c => c.enabled).ToList();
 
     /// <summary>
     /// Places every collider, then sends OnTriggerEnter on the first step two overlap (one a
@@ -204,7 +199,7 @@ namespace UnityEngine
     /// </summary>
     internal static void Step()
     {
-      var colliders = Colliders().ToList();
+      var colliders = Colliders();
       foreach (var c in colliders)
       {
         var s = c.transform.lossyScale;
@@ -256,8 +251,7 @@ namespace UnityEngine
     public float fieldOfView = 60;
     public float depth;
 
-    internal static IEnumerable<Camera> all =>
-      GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Camera>()).Where(c => c.enabled).ToList();
+    internal static IEnumerable<Camera> all => Engine.Active<Camera>().Where(c => c.enabled);
 
     public static Camera main => all.FirstOrDefault(c => c.CompareTag("MainCamera"));
 

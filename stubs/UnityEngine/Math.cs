@@ -29,9 +29,7 @@ namespace UnityEngine
 
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.N + b.N);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.N - b.N);
-    public static Vector3 operator -(Vector3 a) => new Vector3(-a.N);
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.N * d);
-    public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.N * d);
     public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.N / d);
 
     public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
