@@ -140,20 +140,18 @@ namespace UnityEngine
 
     public static GameObject[] FindGameObjectsWithTag(string tag) => all.Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
 
-    /// <summary>Calls the method of that name, private ones too, on every script of this object.</summary>
+    /// <summary>Calls the method of that name, private ones too, on every script of this object if active.</summary>
     public void SendMessage(string methodName, object value = null)
     {
+      if (!activeInHierarchy) return;
       foreach (var script in components.OfType<MonoBehaviour>().ToList()) script.Call(methodName, value);
     }
 
-    /// <summary>SendMessage to this object and every active one below it.</summary>
+    /// <summary>SendMessage to this object and every one below it.</summary>
     public void BroadcastMessage(string methodName, object value = null)
     {
       SendMessage(methodName, value);
-      foreach (var child in transform.children.ToList())
-      {
-        if (child.gameObject.activeSelf) child.gameObject.BroadcastMessage(methodName, value);
-      }
+      transform.children.ToList().ForEach(c => c.gameObject.BroadcastMessage(methodName, value));
     }
   }
 
