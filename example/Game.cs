@@ -2,13 +2,13 @@
 // input script, one command a line (README.md lists them), printing what `show` asks for as the
 // Inspector shows it.
 using System;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 using System.Collections;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using Object = UnityEngine.Object;
+using Random = UnityEngine.Random;
 
 public static class Game
 {

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: the engine components the scripts use. Nothing is drawn or heard;
 // each keeps the state that Unity's Inspector shows.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
