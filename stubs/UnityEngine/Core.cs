@@ -254,7 +254,6 @@ namespace UnityEngine
     internal Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
 
     public Vector3 up => rotation * Vector3.up;
-    internal Vector3 forward => rotation * Vector3.forward;
 
     public int childCount => children.Count;
     public Transform GetChild(int index) => children[index];

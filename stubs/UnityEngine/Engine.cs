@@ -27,9 +27,9 @@ namespace UnityEngine
       var flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly | (statics ? BindingFlags.Static : 0);
       for (var t = type; t != typeof(Component); t = t.BaseType)
       {
+        var engine = t.Assembly == typeof(Object).Assembly;
         foreach (var f in t.GetFields(flags))
         {
-          var engine = t.Assembly == typeof(Object).Assembly;
           if (!f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField)) || (engine && !statics))) yield return f;
         }
       }
@@ -38,8 +38,7 @@ namespace UnityEngine
     /// <summary>Forgets all objects, time and input, as a new run does.</summary>
     public static void Reset()
     {
-      GameObject.all.ForEach(g => g.destroyed = true);
-      GameObject.all.Clear();
+      GameObject.all.ToList().ForEach(Forget);
       destroys.Clear();
       invokes.Clear();
       Physics.Forget();
@@ -137,13 +136,16 @@ namespace UnityEngine
       {
         if (s.awoken) s.Call("OnDestroy");
       }
-      foreach (var g in hierarchy)
-      {
-        g.destroyed = true;
-        g.components.ForEach(c => c.destroyed = true);
-        GameObject.all.Remove(g);
-      }
+      hierarchy.ForEach(Forget);
       root.transform.SetParent(null);
+    }
+
+    /// <summary>The object and its components now equal null and are out of the scene.</summary>
+    static void Forget(GameObject g)
+    {
+      g.destroyed = true;
+      g.components.ForEach(c => c.destroyed = true);
+      GameObject.all.Remove(g);
     }
   }
 
