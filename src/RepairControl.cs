@@ -62,7 +62,7 @@ public class RepairControl : MonoBehaviour
         if (Input.GetButton("Fire2"))
         {
             // The drag vector from the press point is used as Euler angles, scaled down by damper.
-            cube.Rotate(cube.InverseTransformPoint(adjustedMousePos-dragStart) * damper);
+            cube.Rotate(cube.InverseTransformDirection(adjustedMousePos-dragStart) * damper);
         }
         RaycastHit hit;
         Ray ray = repairCamera.ScreenPointToRay(Input.mousePosition);
@@ -77,10 +77,10 @@ public class RepairControl : MonoBehaviour
                 if (socket.insert != null)
                 {
                     Transform insert = socket.insert;
+                    // Sent by name, so it reaches Disconnect on the socket and any sibling
+                    // component with that method; it gives the part back and clears the order slot.
+                    socket.SendMessage("Disconnect");
                     socket.insert = null;
-                    // Sent by name, so it reaches RecolorConnections on the socket and any sibling
-                    // component with that method.
-                    socket.SendMessage("RecolorConnections");
                     var selectionScript = insert.GetComponent<FollowMouse>();
 
                     if (!selectionScript.enabled)

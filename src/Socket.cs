@@ -38,7 +38,7 @@ public class Socket : MonoBehaviour
       var insertSelection = other.GetComponent<FollowMouse>();
       // Matched by name containment, because instantiated copies get "(Clone)" appended to the
       // prefab name.
-      if (Input.GetButton("Fire1") && insertSelection.enabled && insert != other.transform && other.gameObject.name.Contains(acceptableInsert.name))
+      if (Input.GetButton("Fire1") && insertSelection.enabled && insert == null && other.gameObject.name.Contains(acceptableInsert.name))
       {
         // Marks this socket's slot in the spawner order list before the order check runs.
         spawnerObject.correctOrder[socketNumber] = true;
@@ -80,7 +80,10 @@ public class Socket : MonoBehaviour
     }
     else
     {
-      this.transform.GetChild(0).GetComponent<Renderer>().material.color = Color.red;
+      for (int i = 0; i < 2; i++)
+      {
+        this.transform.GetChild(i).GetComponent<Renderer>().material.color = Color.red;
+      }
     }
   }
 
@@ -92,6 +95,7 @@ public class Socket : MonoBehaviour
       insert.GetComponent<FollowMouse>().selected = false;
       insert.parent = null;
       insert = null;
+      spawnerObject.correctOrder[socketNumber] = false;
       // Returns the part to the same colour count that insertion took it from.
       switch(selection)
       {

@@ -96,17 +96,17 @@ public class SpawnSockets : MonoBehaviour
     {
       GetComponentInChildren<Animator>().SetTrigger("Repaired");
 
-      // The mode name and refilled stat differ: stamina refills weapons and ammo refills mobility.
+      // Stamina refills mobility and ammo refills weapons.
       switch(GetComponentInParent<RepairControl>().repairMode)
       {
         case RepairControl.RepairModes.health:
           mechData.currentHealth = mechData.maxHealth;
           break;
         case RepairControl.RepairModes.stamina:
-          mechData.currentWeapons = mechData.maxWeapons;
+          mechData.currentMobility = mechData.maxMobility;
           break;
         case RepairControl.RepairModes.ammo:
-          mechData.currentMobility = mechData.maxMobility;
+          mechData.currentWeapons = mechData.maxWeapons;
           break;
       }
       print("Victory!");

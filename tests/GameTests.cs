@@ -251,6 +251,7 @@ public class GameTests
     Run("click Repair Menu SetRepairMode 1");
     Assert.Equal((null, null), (GameObject.Find("Health Cube"), GameObject.Find("Ammo Cube")));
     var cube = GameObject.Find("Stamina Cube").transform;
+    cube.position = Vector3.forward;
     Run("mouse 400 300", "down Fire2", "wait 0.02", "mouse 400 345", "wait 0.2", "up Fire2");
     Assert.Equal(90, cube.rotation.eulerAngles.x, 0);
   }
@@ -271,19 +272,22 @@ public class GameTests
   [Fact]
   public void AHeldInsertGoesIntoASocketOfItsColourOnlyAndALeftClickTakesItOut()
   {
-    OpenRepair(1);
+    OpenRepair(2);
     var socket = Sockets[0];
     TurnToCamera(socket);
     var (color, wrong) = (ColorOf(socket), ColorNames.First(c => c != ColorOf(socket)));
     Insert(wrong);
     Assert.True(socket.insert == null);
-    Assert.Equal(1, Count(wrong));
+    Assert.Equal(2, Count(wrong));
     Insert(color);
-    Assert.Equal(color + "Insert(Clone)", socket.insert.name);
-    Assert.Equal(0, Count(color));
+    var first = socket.insert;
+    Assert.Equal((color + "Insert(Clone)", 1), (first.name, Count(color)));
     Assert.All(new[] { 0, 1 }, i => Assert.Equal(Color.green, socket.transform.GetChild(i).GetComponent<Renderer>().material.color));
+    Insert(color);
+    Assert.Equal((first, 1), (socket.insert, Count(color)));
     Run("down Fire1", "wait 0.02", "up Fire1", "wait 0.02");
     Assert.True(socket.insert == null);
+    Assert.Equal((2, false), (Count(color), socket.spawnerObject.correctOrder[0]));
     Assert.Equal(Color.red, socket.transform.GetChild(0).GetComponent<Renderer>().material.color);
   }
 
@@ -297,16 +301,20 @@ public class GameTests
     Assert.True(last.insert == null);
     Assert.Equal(1, Count(ColorOf(last)));
 
-    OpenRepair(1);
+    OpenRepair(4);
     var output = "";
-    foreach (var socket in Sockets)
+    foreach (var mode in new[] { 2, 0 })
     {
-      TurnToCamera(socket);
-      output += Insert(ColorOf(socket));
+      Run("click Repair Menu SetRepairMode " + mode, "wait 0.02");
+      foreach (var socket in Sockets)
+      {
+        TurnToCamera(socket);
+        output += Insert(ColorOf(socket));
+      }
     }
     Assert.DoesNotContain("Wrong order.", output);
     Assert.Contains("Victory!", output);
-    Assert.Equal(100, Mech.currentHealth);
+    Assert.Equal((100, 50, 30), (Mech.currentHealth, Mech.currentWeapons, Mech.currentMobility));
     Assert.Equal("Repaired", Field(Find<Animator>("Health Model"), "m_Trigger"));
   }
 

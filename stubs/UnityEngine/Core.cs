@@ -103,7 +103,6 @@ namespace UnityEngine
       all.Add(this);
     }
 
-    public bool activeSelf => active;
     public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
     public void SetActive(bool value) => active = value;
@@ -255,7 +254,6 @@ namespace UnityEngine
 
     public Vector3 up => rotation * Vector3.up;
 
-    public int childCount => children.Count;
     public Transform GetChild(int index) => children[index];
 
     internal Vector3 TransformPoint(Vector3 point)
@@ -270,6 +268,8 @@ namespace UnityEngine
       p = Quaternion.Inverse(localRotation) * p;
       return new Vector3(p.x / localScale.x, p.y / localScale.y, p.z / localScale.z);
     }
+
+    public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
 
     public void LookAt(Vector3 worldPosition)
     {
