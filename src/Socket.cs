@@ -69,10 +69,8 @@ public class Socket : MonoBehaviour
 
   public void RecolorConnections()
   {
-    Color sphereColor;
     if (insert != null)
     {
-      sphereColor = insert.GetComponentInChildren<Renderer>().material.color;
       for (int i = 0; i < 2; i++)
       {
         this.transform.GetChild(i).GetComponent<Renderer>().material.color = Color.green;
@@ -100,13 +98,13 @@ public class Socket : MonoBehaviour
       switch(selection)
       {
         case 0:
-          Inventory.redInsertCount +=   1;
+          Inventory.redInsertCount += 1;
           break;
         case 1:
-          Inventory.yellowInsertCount +=   1;
+          Inventory.yellowInsertCount += 1;
           break;
         case 2:
-          Inventory.blueInsertCount +=   1;
+          Inventory.blueInsertCount += 1;
           break;
       }
     }
