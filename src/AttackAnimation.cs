@@ -66,7 +66,7 @@ public class AttackAnimation : MonoBehaviour
     var midTime = duration / 2;
     // Example: duration 2, t 0.5 gives (0.5 - 1) / 1 = -0.5, so the lerp value is 0.5; at t 1 it
     // is 1, full size.
-    var linearTime = (secondsSinceCreation - (duration / 2)) / midTime;
+    var linearTime = (secondsSinceCreation - midTime) / midTime;
     var normalizedLerpValue = 1f - Mathf.Abs(linearTime);
 
     transform.localScale = Vector3.Lerp(startScaleVector, maxScaleVector, normalizedLerpValue);

@@ -8,6 +8,6 @@ public class Highlight : MonoBehaviour
   // Update is called once per frame
   void Update()
   {
-    transform.localPosition = new Vector3(0, 0, 0);
+    transform.localPosition = Vector3.zero;
   }
 }

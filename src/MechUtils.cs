@@ -20,10 +20,9 @@ public class MechUtils
     
     
     float longitudinalPositionAtLatitude = (radius * Mathf.Cos(latitude));
-    float x = longitudinalPositionAtLatitude *  Mathf.Cos(longitude) + center.x;
-    // Named y but holds the world z coordinate, as the return order shows.
-    float y = longitudinalPositionAtLatitude * Mathf.Sin(longitude) + center.z;
+    float x = longitudinalPositionAtLatitude * Mathf.Cos(longitude) + center.x;
+    float z = longitudinalPositionAtLatitude * Mathf.Sin(longitude) + center.z;
     
-    return new Vector3(x, yOffset, y);
+    return new Vector3(x, yOffset, z);
   }
 }
