@@ -38,7 +38,7 @@ public class RepairControl : MonoBehaviour
         for (int i = 0; i < repairCubes.Length; i++)
         {
             // Only the cube for the current mode stays active.
-            repairCubes[i].gameObject.SetActive(false);
+            repairCubes[i].SetActive(false);
         }
         cube = repairCubes[mode].transform;
         cube.gameObject.SetActive(true);

@@ -45,7 +45,7 @@ public class SpawnSockets : MonoBehaviour
       possibleSockets.Remove(randomPosition);
       Socket newSocket = Instantiate(socket, this.transform.position + randomPosition, Quaternion.identity).GetComponent<Socket>();
       newSocket.socketNumber = socketsCreated;
-      newSocket.GetComponent<Socket>().spawnerObject = this;
+      newSocket.spawnerObject = this;
       newSocket.transform.LookAt(this.transform);
       newSocket.transform.localScale = Vector3.one * 0.25f;
       // Parented after placement so world position and LookAt are kept, and so broadcasts reach
