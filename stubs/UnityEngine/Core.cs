@@ -261,7 +261,7 @@ namespace UnityEngine
       return parent == null ? local : parent.TransformPoint(local);
     }
 
-    public Vector3 InverseTransformPoint(Vector3 point)
+    internal Vector3 InverseTransformPoint(Vector3 point)
     {
       var p = (parent == null ? point : parent.InverseTransformPoint(point)) - localPosition;
       p = Quaternion.Inverse(localRotation) * p;
